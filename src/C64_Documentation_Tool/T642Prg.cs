@@ -74,14 +74,12 @@ namespace C64_Documentation_Tool
                 // offset plus size above 65535 gives a small value.
                 e.OffsetInContainerEnd = (ushort)(BitConverter.ToUInt16(e.OffsetInContainer, 0) + FilesizeInBytes) + 1;
                 e.C64FileName = System.Text.Encoding.Default.GetString(T64.Skip(80).Take(16).ToArray()).Trim().ToLower()+".prg";
-                // The single-entry branch ignores the stored offset and always takes data from
-                // byte 96, just after one 32-byte directory record.
-                e.C64RawFileData = T64.Skip(96).Take(FilesizeInBytes).ToArray();
-                // The saved file is the raw data with a two-byte little-endian load address in
-                // front; 0x01, 0x08 gives 0x0801 whatever StartAdress says.
+                e.C64RawFileData = T64.Skip(GetLittleEndianIntegerFromByteArray(e.OffsetInContainer, 0)).Take(FilesizeInBytes).ToArray();
+                // The saved file is the raw data with the entry's two-byte little-endian load
+                // address in front.
                 e.C64SaveFile = new Byte[e.C64RawFileData.Length + 2];
-                e.C64SaveFile[0] = 0x01;
-                e.C64SaveFile[1] = 0x08;
+                e.C64SaveFile[0] = e.StartAdress[0];
+                e.C64SaveFile[1] = e.StartAdress[1];
                 e.C64RawFileData.CopyTo(e.C64SaveFile, 2);
                 FilesInT64.Add(e);
             }
@@ -113,8 +111,8 @@ namespace C64_Documentation_Tool
                     // file without an exception.
                     e.C64RawFileData = T64.Skip(firstByteOfFile).Take(FilesizeInBytes).ToArray();
                     e.C64SaveFile = new Byte[e.C64RawFileData.Length + 2];
-                    e.C64SaveFile[0] = 0x01;
-                    e.C64SaveFile[1] = 0x08;
+                    e.C64SaveFile[0] = e.StartAdress[0];
+                    e.C64SaveFile[1] = e.StartAdress[1];
                     e.C64RawFileData.CopyTo(e.C64SaveFile, 2);
 
                     FilesInT64.Add(e);
