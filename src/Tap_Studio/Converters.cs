@@ -135,8 +135,8 @@ namespace Tap_Studio
         }
 
         /// <summary>
-        /// Reads screen data from 8000 and colour data from 9002; the background byte sits at 9001,
-        /// so the file needs at least 10002 bytes.
+        /// Reads screen data from 8000, the background byte from 9001 and colour data from 9016,
+        /// so the file needs at least 10016 bytes.
         /// </summary>
         public Bitmap CreateBitmapFromArtStudioMulti(byte[] file)
         {
@@ -163,7 +163,7 @@ namespace Tap_Studio
 
             for (int i = 0; i < 1000; i++)
             {
-                colorram[i] = file[9002 + i];
+                colorram[i] = file[9016 + i];
             }
 
 
@@ -182,8 +182,7 @@ namespace Tap_Studio
                     COL[0] = ScreenDisplayColor;
                     COL[1] = screenram[bitpaircnt] >> 4 & 15;
                     COL[2] = screenram[bitpaircnt] & 15;
-                    // COL[3] is never set here and stays 0, so bit pair 11 draws black and the
-                    // colour data read above is not used.
+                    COL[3] = colorram[bitpaircnt] & 15;
                     bitpaircnt++;
 
                     for (int blockY = 0; blockY < 8; blockY++)
