@@ -44,7 +44,7 @@ namespace Tests
             byte[] file = new byte[10016];
             file[0] = 0x1B;
             file[8000] = 0x12;
-            file[9001] = 6;
+            file[9001] = 0xF6;
             file[9016] = 3;
 
             AssertFirstRow(new Converters().CreateBitmapFromArtStudioMulti(file), Blue, Blue, White, White, Red, Red, Cyan, Cyan);

@@ -177,9 +177,9 @@ namespace Tap_Studio
             {
                 for (int x = 0; x < width / 8; x++)
                 {
-                    // The background byte is used as read, so a value above 15 indexes past the
-                    // palette and throws.
-                    COL[0] = ScreenDisplayColor;
+                    // Only the low nibble of the background byte is a colour; saved register
+                    // values often have the upper bits set.
+                    COL[0] = ScreenDisplayColor & 15;
                     COL[1] = screenram[bitpaircnt] >> 4 & 15;
                     COL[2] = screenram[bitpaircnt] & 15;
                     COL[3] = colorram[bitpaircnt] & 15;
