@@ -90,7 +90,7 @@ namespace Tap_Studio
             Bitmap theBitmap = new Bitmap(width, height);
             int[] COL = new int[4];
             int bitmapcnt = 0;
-            int bitpaircnt = 0;
+            int charcnt = 0;
             int PixelColor = 0;
 
             for (int y = 0; y < height / 8; y++)
@@ -108,11 +108,11 @@ namespace Tap_Studio
                         COL[0] = file[file.Length - 1];
                     }
 
-                    COL[1] = screenram[bitpaircnt] >> 4 & 15;
-                    COL[2] = screenram[bitpaircnt] & 15;
-                    COL[3] = colorram[bitpaircnt] & 15;
+                    COL[1] = screenram[charcnt] >> 4 & 15;
+                    COL[2] = screenram[charcnt] & 15;
+                    COL[3] = colorram[charcnt] & 15;
 
-                    bitpaircnt++;
+                    charcnt++;
 
                     for (int blockY = 0; blockY < 8; blockY++)
                     {
@@ -170,7 +170,7 @@ namespace Tap_Studio
             Bitmap theBitmap = new Bitmap(width, height);
             int[] COL = new int[4];
             int bitmapcnt = 0;
-            int bitpaircnt = 0;
+            int charcnt = 0;
             int PixelColor = 0;
 
             for (int y = 0; y < height / 8; y++)
@@ -180,10 +180,10 @@ namespace Tap_Studio
                     // Only the low nibble of the background byte is a colour; saved register
                     // values often have the upper bits set.
                     COL[0] = ScreenDisplayColor & 15;
-                    COL[1] = screenram[bitpaircnt] >> 4 & 15;
-                    COL[2] = screenram[bitpaircnt] & 15;
-                    COL[3] = colorram[bitpaircnt] & 15;
-                    bitpaircnt++;
+                    COL[1] = screenram[charcnt] >> 4 & 15;
+                    COL[2] = screenram[charcnt] & 15;
+                    COL[3] = colorram[charcnt] & 15;
+                    charcnt++;
 
                     for (int blockY = 0; blockY < 8; blockY++)
                     {
